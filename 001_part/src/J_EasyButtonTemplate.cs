@@ -1,0 +1,20 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+/// <summary>
+/// Placeholder component with no fields or behaviour of its own.
+/// </summary>
+[Serializable]
+public class J_EasyButtonTemplate : UnityEngine.MonoBehaviour
+{
+    public J_EasyButtonTemplate()
+    {
+    }
+    /// <summary>
+    /// Empty, so the component does nothing when attached.
+    /// </summary>
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[Serializable]
+public partial class TestAudio : UnityEngine.MonoBehaviour
+{
+    public TestAudio()
+    {
+    }
+    public virtual void Start()
+    {
+        myPath = "/mnt/sdcard/music";
+        MusicFolder = new System.IO.DirectoryInfo(myPath);
+        // Throws if the folder is missing or holds no files.
+        myClip = new UnityEngine.WWW(RuntimeServices.op_Addition("file:///", MusicFolder.GetFiles()[0].FullName));
+        // The clip is assigned before loading finishes, and Update waits for it.
+        this.audio.clip = myClip.GetAudioClip(false, false);
+    }
+    public virtual void Update()
+    {
+        // The isPlaying check stops a restart every frame, but the clip plays again after each
+        // finish.
+        if (!this.audio.isPlaying && this.audio.clip.isReadyToPlay)
+        {
+            this.audio.Play();
+        }
+    }
+    public virtual void Main()
+    {
+    }
+}
