@@ -1,6 +1,5 @@
 using System;
 using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 /// <summary>
 /// Placeholder component with no fields or behaviour of its own.

@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public partial class TestAudio : UnityEngine.MonoBehaviour
 {
+    public string myPath;
+    public DirectoryInfo MusicFolder;
+    public UnityEngine.WWW myClip;
     public TestAudio()
     {
     }
