@@ -94,7 +94,7 @@ public class PieceController : MonoBehaviour
 		colour = _colour;
 		if(type<3)
 		{
-			renderer.material.color = SceneController.colours[colour];
+			geometry.renderer.material.color = SceneController.colours[colour];
 		}
 	}
 	

@@ -176,33 +176,30 @@ public class SceneController : MonoBehaviour {
 					case 0:
 						if(j < low.Length){
 							piecesMesh[i, j] = low[j];
-							// The limit is copied before lowLimit[j] is filled in below, so
-							// pieceLimit takes the fresh array's 0, not blockLimit; the same order
-							// holds for mid and high.
-							pieceLimit[i, j] = lowLimit[j];
 							lowDist[j] = new Vector3(0.5f,0.5f,0.5f);
 							dist[i, j] = lowDist[j];
 							lowLimit[j] = blockLimit;
+							pieceLimit[i, j] = lowLimit[j];
 							pieceCount[0, j] = 0;
 						}
 						break;
 					case 1:
 						if(j < mid.Length){
 							piecesMesh[i, j] = mid[j];
-							pieceLimit[i, j] = midLimit[j];
 							midDist[j] = new Vector3(0.5f,0.5f,0.5f);
 							dist[i, j] = midDist[j];
 							midLimit[j] = blockLimit;
+							pieceLimit[i, j] = midLimit[j];
 							pieceCount[1, j] = 0;
 						}
 						break;
 					case 2:
 						if(j < high.Length){
 							piecesMesh[i, j] = high[j];
-							pieceLimit[i, j] = highLimit[j];
 							highDist[j] = new Vector3(0.5f,0.5f,0.5f);
 							dist[i, j] = highDist[j];
 							highLimit[j] = blockLimit;
+							pieceLimit[i, j] = highLimit[j];
 							pieceCount[2, j] = 0;
 						}
 						break;
@@ -292,16 +289,16 @@ public class SceneController : MonoBehaviour {
 			pieceNum = 0;
 		}
 		if(Input.GetKeyDown(KeyCode.F)){
-			// piecesMesh has only 5 rows, so index 5 or 6 is out of range.
-			pieceMesh = piecesMesh[5, 0];
+			// Rows 3 and 4 are the special and unique rows.
+			pieceMesh = piecesMesh[3, 0];
 			isSpecial = true;
-			type = 5;
+			type = 3;
 			pieceNum = 0;
 		}
 		if(Input.GetKeyDown(KeyCode.G)){
-			pieceMesh = piecesMesh[6, 0];
+			pieceMesh = piecesMesh[4, 0];
 			isSpecial = true;
-			type = 6;
+			type = 4;
 			pieceNum = 0;
 		}
 	}
