@@ -24,7 +24,10 @@ public partial class Scene {
 		try {
 			switch (w[0]) {
 				case "key":
-					Input.keysDown.Add(Enum.Parse<KeyCode>(w[1]));
+					KeyCode key = Enum.Parse<KeyCode>(w[1]);
+					if (!Enum.IsDefined(key))
+						return false;
+					Input.keysDown.Add(key);
 					break;
 				case "joy":
 					(w[1] == "Move" ? move : w[1] == "Altitude" ? altitude : null).JoystickAxis = new Vector2(F(w[2]), F(w[3]));
@@ -61,9 +64,9 @@ public partial class Scene {
 
 	public string Status() {
 		Vector3 p = mover.transform.position;
-		return string.Format(CultureInfo.InvariantCulture, "pos ({0:F2}, {1:F2}, {2:F2}) fly {3} mode {4} touch {5} up [{6}] type {7} piece {8} colour {9} pieces {10} saved {11} white {12:F2}{13}",
+		return string.Format(CultureInfo.InvariantCulture, "pos ({0:F2}, {1:F2}, {2:F2}) fly {3} mode {4} touch {5} up [{6}] type {7} piece {8} colour {9} pieces {10} saved {11} white {12:F2} scroll {13:F2}{14}",
 			p.x, p.y, p.z, Mover.onFly, SceneController.mode, sc.et.enabled, string.Join(" ", panels.Where(g => g.activeInHierarchy).Select(g => g.name)),
 			SceneController.type, SceneController.pieceNum, SceneController.colour, GameObject.FindGameObjectsWithTag("N").Length + GameObject.FindGameObjectsWithTag("R").Length,
-			GUIController.isSaved, mover.whiteScreen.alpha, Application.requestedLevel == null ? "" : " level " + Application.requestedLevel).ToLowerInvariant();
+			GUIController.isSaved, mover.whiteScreen.alpha, scroll.transform.localPosition.y, Application.requestedLevel == null ? "" : " level " + Application.requestedLevel).ToLowerInvariant();
 	}
 }
