@@ -64,9 +64,9 @@ public partial class Scene {
 
 	public string Status() {
 		Vector3 p = mover.transform.position;
-		return string.Format(CultureInfo.InvariantCulture, "pos ({0:F2}, {1:F2}, {2:F2}) fly {3} mode {4} touch {5} up [{6}] type {7} piece {8} colour {9} pieces {10} saved {11} white {12:F2} scroll {13:F2}{14}",
+		return string.Format(CultureInfo.InvariantCulture, "pos ({0:F2}, {1:F2}, {2:F2}) fly {3} mode {4} touch {5} up [{6}] type {7} piece {8} colour {9} pieces {10} saved {11} white {12:F2} scroll {13:F2} music {14}{15}",
 			p.x, p.y, p.z, Mover.onFly, SceneController.mode, sc.et.enabled, string.Join(" ", panels.Where(g => g.activeInHierarchy).Select(g => g.name)),
 			SceneController.type, SceneController.pieceNum, SceneController.colour, GameObject.FindGameObjectsWithTag("N").Length + GameObject.FindGameObjectsWithTag("R").Length,
-			GUIController.isSaved, mover.whiteScreen.alpha, scroll.transform.localPosition.y, Application.requestedLevel == null ? "" : " level " + Application.requestedLevel).ToLowerInvariant();
+			GUIController.isSaved, mover.whiteScreen.alpha, scroll.transform.localPosition.y, music.GetComponent<AudioSource>().isPlaying, Application.requestedLevel == null ? "" : " level " + Application.requestedLevel).ToLowerInvariant();
 	}
 }
