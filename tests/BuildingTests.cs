@@ -68,11 +68,11 @@ public class BuildingTests : Play {
 		Assert.False(s.sc.et.enabled);
 		Assert.False(s.sc.joystic.activeSelf);
 		Run("click Colour2");
-		Assert.Equal(0.5f, Find("Colour0").GetComponent<UITexture>().alpha);
+		Assert.Equal(0.5f, GameObject.Find("Colour0").GetComponent<UITexture>().alpha);
 		Run("press BackColorMenu; press TypeMenu; click Special0");
 		Assert.Equal(2, SceneController.colour);
-		Assert.Equal(1f, Find("Special0").GetComponent<UITexture>().alpha);
-		Assert.Equal(0.5f, Find("Mid0").GetComponent<UITexture>().alpha);
+		Assert.Equal(1f, GameObject.Find("Special0").GetComponent<UITexture>().alpha);
+		Assert.Equal(0.5f, GameObject.Find("Mid0").GetComponent<UITexture>().alpha);
 		Assert.Equal("2", s.guiC.numBar.text);
 		Run("click High0; press BackTypeMenu");
 		Assert.Equal(2, SceneController.type);

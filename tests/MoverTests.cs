@@ -71,7 +71,7 @@ public class MoverTests : Play {
 	[Fact]
 	public void AnimationButtonStartsTheAnimatorAhead() {
 		Start();
-		Animator figure = Find("Figure").GetComponent<Animator>();
+		Animator figure = GameObject.Find("Figure").GetComponent<Animator>();
 		s.mover.transform.position += new Vector3(3f, 0f, 0f);
 		Run("press PlayAnimationButton");
 		Assert.False(figure.GetBool("looking"));

@@ -25,8 +25,6 @@ public class Play : IDisposable {
 			Assert.True(s.Play(c.Trim()), c);
 	}
 
-	protected static GameObject Find(string name) => GameObject.Find(name);
-
 	public void Dispose() {
 		Host.Reset();
 		SceneController.isPause = false;
