@@ -69,7 +69,7 @@ public class SceneTests : Play {
 		for (int i = 0; i < 3; i++) {
 			GameObject g = GameObject.FindGameObjectsWithTag(i < 2 ? "N" : "R")[i % 2];
 			PieceController pc = g.GetComponent<PieceController>();
-			pieces[i] = g.transform.position + " " + g.transform.rotation + " " + pc.type + pc.pieceNum + pc.colour + " " + pc.geometry.renderer.material.color.r;
+			pieces[i] = g.transform.position.ToString("R") + " " + g.transform.rotation.ToString("R") + " " + pc.type + pc.pieceNum + pc.colour + " " + pc.geometry.renderer.material.color.r;
 		}
 		return pieces;
 	}

@@ -478,8 +478,8 @@ public class SceneController : MonoBehaviour {
 			for(int i = 0; i < blocks.Length; i++){
 				var pc = blocks[i].GetComponent<PieceController>();
 				// Record layout read by Loading: position*rotation*type*pieceNum*colour, the
-				// vectors in Unity's "(x, y, z)" text form.
-				var sth = blocks[i].transform.position.ToString()+"*"+blocks[i].transform.rotation.ToString() + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
+				// vectors in Unity's "(x, y, z)" text form with every digit ("R"), not one decimal.
+				var sth = blocks[i].transform.position.ToString("R")+"*"+blocks[i].transform.rotation.ToString("R") + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
 				PlayerPrefs.SetString("N"+i.ToString(), sth);
 			}
 		}
@@ -490,7 +490,7 @@ public class SceneController : MonoBehaviour {
 		if(blocks.Length > 0){
 			for(int i = 0; i < blocks.Length; i++){
 				var pc = blocks[i].GetComponent<PieceController>();
-				var sth = blocks[i].transform.position.ToString()+"*"+blocks[i].transform.rotation.ToString() + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
+				var sth = blocks[i].transform.position.ToString("R")+"*"+blocks[i].transform.rotation.ToString("R") + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
 				PlayerPrefs.SetString("N"+(num+i).ToString(), sth);
 			}
 		}

@@ -36,7 +36,9 @@ namespace UnityEngine {
 		// As in the engine, vectors closer than 1e-5 count as equal.
 		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-		public override string ToString() => "(" + x + ", " + y + ", " + z + ")";
+		// As in the engine, one decimal unless a format is given.
+		public override string ToString() => ToString("F1");
+		public string ToString(string format) => "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ")";
 	}
 
 	public struct Quaternion {
@@ -78,7 +80,8 @@ namespace UnityEngine {
 			Vector3 u = new Vector3(q.x, q.y, q.z), t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-		public override string ToString() => "(" + x + ", " + y + ", " + z + ", " + w + ")";
+		public override string ToString() => ToString("F1");
+		public string ToString(string format) => "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ", " + w.ToString(format) + ")";
 	}
 
 	public struct Rect {
