@@ -89,9 +89,9 @@ public class SceneTests : Play {
 		float y = s.scroll.transform.localPosition.y;
 		Run("tap 234 240; drag 234 240 40");
 		Assert.Equal(y - 0.15f, s.scroll.transform.localPosition.y, 2);
-		Assert.Equal(1.5f, s.scroll.GetComponent<Rigidbody>().velocity.y, 2);
+		Assert.Equal(-1.5f, s.scroll.GetComponent<Rigidbody>().velocity.y, 2);
 		Run("wait 20");
-		Assert.Equal(0.5f, s.scroll.transform.localPosition.y, 2);
+		Assert.Equal(-0.5f, s.scroll.transform.localPosition.y, 2);
 		Assert.Equal(0f, s.scroll.GetComponent<Rigidbody>().velocity.y);
 	}
 

@@ -48,8 +48,8 @@ public class Scroll : MonoBehaviour {
 	void OnTouchEnd(Gesture gesture){
 		if(gesture.pickObject == gameObject){
 			isDragging = false;
-			// Velocity is drag distance over time; a zero deltaTime would give an infinite force.
-			rigidbody.AddForce(new Vector3(0f, gesture.deltaPosition.y/gesture.deltaTime * 0.005f, 0f), ForceMode.Impulse);
+			// Velocity is drag distance over time, inverted on y as the drag is; a zero deltaTime would give an infinite force.
+			rigidbody.AddForce(new Vector3(0f, -gesture.deltaPosition.y/gesture.deltaTime * 0.005f, 0f), ForceMode.Impulse);
 		}
 	}
 	
