@@ -179,7 +179,8 @@ namespace UnityEngine {
 			Time.deltaTime = Time.frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			GameObject[] live = objects.Where(g => g.activeInHierarchy).ToArray();
-			foreach (GameObject g in live)
+			// Refresh walks each tree, so the roots are enough.
+			foreach (GameObject g in live.Where(g => g.transform.parent == null))
 				Refresh(g);
 			foreach (Behaviour b in Behaviours(live).Where(b => !b.started).ToArray())
 				if (b.on) {
