@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public partial class TestAudio : UnityEngine.MonoBehaviour
@@ -14,9 +13,9 @@ public partial class TestAudio : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         myPath = "/mnt/sdcard/music";
-        MusicFolder = new System.IO.DirectoryInfo(myPath);
+        MusicFolder = new DirectoryInfo(myPath);
         // Throws if the folder is missing or holds no files.
-        myClip = new UnityEngine.WWW(RuntimeServices.op_Addition("file:///", MusicFolder.GetFiles()[0].FullName));
+        myClip = new UnityEngine.WWW("file:///" + MusicFolder.GetFiles()[0].FullName);
         // The clip is assigned before loading finishes, and Update waits for it.
         this.audio.clip = myClip.GetAudioClip(false, false);
     }
