@@ -95,7 +95,7 @@ public class Mover : MonoBehaviour
 		touchMask = 1 << LayerMask.NameToLayer("Touch");
 		controler = GetComponent<CharacterController>();
 		terrainMask = 1 << LayerMask.NameToLayer("Touch");
-		terrainMask |= 1 << (LayerMask.NameToLayer("Ground")		& 31);
+		terrainMask |= 1 << LayerMask.NameToLayer("Ground");
 		meshMask = 1 << LayerMask.NameToLayer("Mesh");
 	}
 	void Update()
@@ -144,7 +144,7 @@ public class Mover : MonoBehaviour
 		if (move.joystickName == "Altitude")
 		{
 			alting = false;
-			audioSources[2].Stop();
+			audioSources[MiscAudio].Stop();
 
 		}
 		jforw = 0;
@@ -391,7 +391,7 @@ public class Mover : MonoBehaviour
 			}			
 			return false;
 		}
-		return (false);
+		return false;
 	}
 
 
