@@ -117,11 +117,11 @@ public class SceneController : MonoBehaviour {
 	public ButtonParameters bp;
 	public ButtonParameters bpC;
 
-	private string[] sep1 = new string[]{"*"};
-	private string[] sep2 = new string[]{", "};
+	private string[] fieldSeparator = new string[]{"*"};
+	private string[] numberSeparator = new string[]{", "};
 
 	GameObject[] blocks;
-	GameObject newC;
+	GameObject newPiece;
 
 	void OnEnable(){
 		ScreenshotManager.ScreenshotFinishedSaving += FinishSave;
@@ -427,15 +427,15 @@ public class SceneController : MonoBehaviour {
 	/// True only if every unique building has reached its limit; with no uniques it returns true.
 	/// </summary>
 	public static bool AreAllSpecialsBuilt(){
-		bool booll = true;
-		bool bbool = true;
+		bool isBuilt = true;
+		bool allBuilt = true;
 		for(int i = 0; i < uniqueLength; i++){
 			if(pieceCount[4, i] >= pieceLimit[4, i])
-				bbool &= booll;
+				allBuilt &= isBuilt;
 			else
-				bbool = false;
+				allBuilt = false;
 		}
-		return bbool;
+		return allBuilt;
 	}
 	
 	public void Alert(){
@@ -479,8 +479,8 @@ public class SceneController : MonoBehaviour {
 				var pc = blocks[i].GetComponent<PieceController>();
 				// Record layout read by Loading: position*rotation*type*pieceNum*colour, the
 				// vectors in Unity's "(x, y, z)" text form with every digit ("R"), not one decimal.
-				var sth = blocks[i].transform.position.ToString("R")+"*"+blocks[i].transform.rotation.ToString("R") + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
-				PlayerPrefs.SetString("N"+i.ToString(), sth);
+				var record = blocks[i].transform.position.ToString("R")+"*"+blocks[i].transform.rotation.ToString("R") + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
+				PlayerPrefs.SetString("N"+i.ToString(), record);
 			}
 		}
 		
@@ -490,8 +490,8 @@ public class SceneController : MonoBehaviour {
 		if(blocks.Length > 0){
 			for(int i = 0; i < blocks.Length; i++){
 				var pc = blocks[i].GetComponent<PieceController>();
-				var sth = blocks[i].transform.position.ToString("R")+"*"+blocks[i].transform.rotation.ToString("R") + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
-				PlayerPrefs.SetString("N"+(num+i).ToString(), sth);
+				var record = blocks[i].transform.position.ToString("R")+"*"+blocks[i].transform.rotation.ToString("R") + "*" + pc.type.ToString() + "*" + pc.pieceNum.ToString()+ "*" + pc.colour.ToString();
+				PlayerPrefs.SetString("N"+(num+i).ToString(), record);
 			}
 		}
 		num += blocks.Length;
@@ -530,50 +530,50 @@ public class SceneController : MonoBehaviour {
 			for(int i = 0; i < b; i++){
 				newScale.x += inc;
 
-				string cosat = PlayerPrefs.GetString("N"+(i+interval*j).ToString());
-				string[] trist = cosat.Split(sep1, System.StringSplitOptions.None);
+				string record = PlayerPrefs.GetString("N"+(i+interval*j).ToString());
+				string[] fields = record.Split(fieldSeparator, System.StringSplitOptions.None);
 
 				//TRANSFORM 
-				string[] atrist = trist[0].Split(sep2, System.StringSplitOptions.None);
+				string[] numbers = fields[0].Split(numberSeparator, System.StringSplitOptions.None);
 				// Removes the leading "(" and trailing ")" before the numbers are parsed.
-				atrist[0] = atrist[0].Substring(1, atrist[0].Length - 1);
-				atrist[atrist.Length - 1] = atrist[atrist.Length - 1].Substring(0, atrist[atrist.Length - 1].Length - 1);	
+				numbers[0] = numbers[0].Substring(1, numbers[0].Length - 1);
+				numbers[numbers.Length - 1] = numbers[numbers.Length - 1].Substring(0, numbers[numbers.Length - 1].Length - 1);	
 				Vector3 pos;
 				// float.Parse follows the current culture, so the text must parse the same way it
 				// was written.
-				pos.x = float.Parse(atrist[0]);
-				pos.y = float.Parse(atrist[1]);
-				pos.z = float.Parse(atrist[2]);
+				pos.x = float.Parse(numbers[0]);
+				pos.y = float.Parse(numbers[1]);
+				pos.z = float.Parse(numbers[2]);
 				
-				atrist = trist[1].Split(sep2, System.StringSplitOptions.None);
-				atrist[0] = atrist[0].Substring(1, atrist[0].Length - 1);
-				atrist[atrist.Length - 1] = atrist[atrist.Length - 1].Substring(0, atrist[atrist.Length - 1].Length - 1);
+				numbers = fields[1].Split(numberSeparator, System.StringSplitOptions.None);
+				numbers[0] = numbers[0].Substring(1, numbers[0].Length - 1);
+				numbers[numbers.Length - 1] = numbers[numbers.Length - 1].Substring(0, numbers[numbers.Length - 1].Length - 1);
 				Quaternion rot;
-				rot.x = float.Parse(atrist[0]);
-				rot.y = float.Parse(atrist[1]);
-				rot.z = float.Parse(atrist[2]);
-				rot.w = float.Parse(atrist[3]);
+				rot.x = float.Parse(numbers[0]);
+				rot.y = float.Parse(numbers[1]);
+				rot.z = float.Parse(numbers[2]);
+				rot.w = float.Parse(numbers[3]);
 
 				//type, pieceNum, colour
-				int t = int.Parse(trist[2]);
-				int p = int.Parse(trist[3]);
-				int c = int.Parse(trist[4]);
+				int t = int.Parse(fields[2]);
+				int p = int.Parse(fields[3]);
+				int c = int.Parse(fields[4]);
 				
 				loadingBar.localScale = newScale;
 
 				if(t < 3){
-					newC = Instantiate(blockPrefab, pos, rot) as GameObject;
+					newPiece = Instantiate(blockPrefab, pos, rot) as GameObject;
 	
-					newC.GetComponent<PieceController>().InitL(t, p, c);
+					newPiece.GetComponent<PieceController>().InitL(t, p, c);
 				}else{
 					// Types 3 and 4 map to spcPrefabs rows 0 and 1.
-					newC = Instantiate(spcPrefabs[t-3, p], pos, rot) as GameObject;
-					newC.GetComponent<PieceController>().InitL(t, p, c);
+					newPiece = Instantiate(spcPrefabs[t-3, p], pos, rot) as GameObject;
+					newPiece.GetComponent<PieceController>().InitL(t, p, c);
 				}
 	
 				// Only batches smaller than 200 yield after every block; full batches are made in
 				// one frame and yield only at the batch end.
-				if(b < 200)
+				if(b < interval)
 					yield return null;
 			}
 			yield return null;
