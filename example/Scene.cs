@@ -1,5 +1,5 @@
 // The scene, built in code as the scene file would be: blank placeholder art (meshes, clips,
-// textures) and plain Inspector values that let each job run.
+// textures) and plain Inspector values that let every script run.
 using UnityEngine;
 
 public partial class Scene {
